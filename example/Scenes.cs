@@ -159,6 +159,7 @@ public static class Scenes
 		AttachToNode attach = balance.AddComponent<AttachToNode>();
 		attach.followNode = true;
 		attach.myLineRenderer = Obj("Line", 0, 0, balance.transform).AddComponent<LineRenderer>();
+		balance.AddComponent<Rigidbody>().isKinematic = true;
 		foreach(string arm in new[] { "LeftNode", "RightNode" })
 		{
 			GameObject node = Obj(arm, arm == "LeftNode" ? -armX : armX, 0, balance.transform);
