@@ -243,7 +243,7 @@ namespace UnityEngine
 
 		public Ray ScreenPointToRay(Vector3 p)
 		{
-			return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), new Vector3(0, 0, 1));
+			return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)));
 		}
 	}
 
