@@ -603,7 +603,7 @@ namespace UnityEngine
 			{
 				foreach(FieldInfo f in pair.Key.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 				{
-					if(f.IsNotSerialized || f.IsInitOnly)
+					if(f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
 						continue;
 					object value = f.GetValue(pair.Key);
 					Object copied;
