@@ -26,7 +26,6 @@ public static class Scenes
 		MainManager main = Obj("MainManager", 0, 0).AddComponent<MainManager>();
 		main.curState = MainManager.ManagerState.inSplashScreen;
 		main.splashScreenDurationSeconds = 1;
-		Text("Logo", "Balance", 0, 0);
 	}
 
 	static void MainMenu()
@@ -144,7 +143,6 @@ public static class Scenes
 	static void BuyFullGame()
 	{
 		Camera();
-		Text("Offer", "Get the full game", 0, 3);
 		Button("Buy", "MainMenuManager", -5, -2);
 		Button("NotBuy", "MainMenuManager", 5, -2);
 	}
