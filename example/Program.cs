@@ -105,7 +105,7 @@ public static class Program
 		TextMesh text = go.GetComponent<TextMesh>();
 		Renderer renderer = go.GetComponent<Renderer>();
 		Collider collider = go.GetComponent<Collider>();
-		if((text != null || renderer != null || (collider != null && go.layer == 9)) && p.x >= 0 && p.x <= 960 && p.y >= 0 && p.y <= 640)
+		if((text != null || renderer != null || (collider != null && go.layer == 9)) && p.x >= 0 && p.x <= Camera.pixelWidth && p.y >= 0 && p.y <= Camera.pixelHeight)
 		{
 			sb.Append(indent + go.name + " (" + p.x + "," + p.y + ")");
 			if(text != null)

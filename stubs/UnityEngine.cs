@@ -439,7 +439,7 @@ namespace UnityEngine
 	/// keys and reset.</summary>
 	public static class Engine
 	{
-		public const float deltaTime = 1f / 30;
+		internal const float deltaTime = 1f / 30;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<KeyValuePair<Object, double>> doomed = new List<KeyValuePair<Object, double>>();
