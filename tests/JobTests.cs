@@ -87,6 +87,7 @@ public class JobTests : GameTest
 		Assert.Contains("sound won", screen);
 		Assert.Contains("Score (480,416) \"x 1\"", Do("wait 1"));
 		Assert.Equal(1, DataManager.Instance.pd.myPlayerData.score);
+		Assert.Contains("MassLabel (608,496) \"2\"", Do("drag 608,496 480,64"));
 		screen = Do("key escape");
 		Assert.Contains("Star (213,320) [star]", screen);
 		Assert.Contains("Label (331,288) \"2\"", screen);
