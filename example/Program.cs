@@ -51,6 +51,7 @@ public static class Program
 					FingerGestures.FingerMove(new Vector2(from.Value.x + (to.Value.x - from.Value.x) * i / 10, from.Value.y + (to.Value.y - from.Value.y) * i / 10));
 					Engine.Step();
 				}
+				Engine.Step();
 				FingerGestures.FingerUp(to.Value);
 				break;
 			case "key" when words.Length > 1 && words[1] == "escape":
@@ -76,9 +77,16 @@ public static class Program
 	{
 		string[] xy = target.Split(',');
 		if(xy.Length == 2)
-			return new Vector2(float.Parse(xy[0]), float.Parse(xy[1]));
-		GameObject go = GameObject.Find(target);
-		return go == null ? (Vector2?)null : Pixel(go.transform.position);
+		{
+			Vector2 p = new Vector2(float.Parse(xy[0]), float.Parse(xy[1]));
+			return OnScreen(p) ? p : (Vector2?)null;
+		}
+		return Engine.Objects.Where(go => go.name == target).Select(go => (Vector2?)Pixel(go.transform.position)).FirstOrDefault(p => OnScreen(p.Value));
+	}
+
+	static bool OnScreen(Vector2 p)
+	{
+		return p.x >= 0 && p.x <= Camera.pixelWidth && p.y >= 0 && p.y <= Camera.pixelHeight;
 	}
 
 	static Vector2 Pixel(Vector3 world)
@@ -105,7 +113,7 @@ public static class Program
 		TextMesh text = go.GetComponent<TextMesh>();
 		Renderer renderer = go.GetComponent<Renderer>();
 		Collider collider = go.GetComponent<Collider>();
-		if((text != null || renderer != null || (collider != null && go.layer == 9)) && p.x >= 0 && p.x <= Camera.pixelWidth && p.y >= 0 && p.y <= Camera.pixelHeight)
+		if((text != null || renderer != null || (collider != null && go.layer == 9)) && OnScreen(p))
 		{
 			sb.Append(indent + go.name + " (" + p.x + "," + p.y + ")");
 			if(text != null)

@@ -120,6 +120,21 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
+	public void AWeightDroppedOnASmallScalesArmWinsLevelFour()
+	{
+		StartGame();
+		Do("tap Play", "tap 0", "tap 1");
+		DataManager.Instance.gv.currentGameLevelId = 2;
+		GameManager.Instance.GoNextLevel();
+		string screen = Do("wait 1");
+		Assert.Contains("\"Ep 1 : 4-5\"", screen);
+		Assert.Contains("BalanceKo (608,416)", screen);
+		screen = Do("drag 480,64 672,384", "wait 1");
+		Assert.Contains("BalanceOk (608,416)", screen);
+		Assert.Contains("Score (480,416) \"x 5\"", screen);
+	}
+
+	[Fact]
 	public void NextOnTheLastLevelOfTheLiteEpisodeLeadsToTheBuyScreen()
 	{
 		StartGame();
