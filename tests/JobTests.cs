@@ -123,10 +123,9 @@ public class JobTests : GameTest
 	public void AWeightDroppedOnASmallScalesArmWinsLevelFour()
 	{
 		StartGame();
-		Do("tap Play", "tap 0", "tap 1");
-		DataManager.Instance.gv.currentGameLevelId = 2;
-		GameManager.Instance.GoNextLevel();
-		string screen = Do("wait 1");
+		Do("tap Play");
+		DataManager.Instance.pd.myPlayerData.episode[0].lastFinishedLevelId = 2;
+		string screen = Do("tap 0", "tap 4", "wait 1");
 		Assert.Contains("\"Ep 1 : 4-5\"", screen);
 		Assert.Contains("BalanceKo (608,416)", screen);
 		screen = Do("drag 480,64 672,384", "wait 1");
