@@ -265,8 +265,8 @@ public class BalanceTreeNode
 	}
 	
 	/// <summary>
-	/// Leaves add nothing; each two-child distance node adds one alternative per extra way to split
-	/// its weight.
+	/// Returns the extra alternatives below this node: leaves add nothing; each two-child distance
+	/// node adds one per extra way to split its weight; the alternatives of two sides multiply.
 	/// </summary>
 	private int SolutionCountRecurse(int weight, int level)
 	{
@@ -280,9 +280,9 @@ public class BalanceTreeNode
 		}
 		else if(level % 2 == 0)  // mass balance nodes have even level
 		{
-			// A balanced scale gives each side half; e.g. weight 8 sends 4 to both arms.
-			result += leftNode.SolutionCountRecurse(weight/2, curlevel);
-			result += rightNode.SolutionCountRecurse(weight/2, curlevel);
+			// A balanced scale gives each side half; e.g. weight 8 sends 4 to both arms. The ways of
+			// the two arms combine, so their counts multiply.
+			result = (leftNode.SolutionCountRecurse(weight/2, curlevel) + 1) * (rightNode.SolutionCountRecurse(weight/2, curlevel) + 1) - 1;
 		}
 		else  // distance nodes have odd level
 		{
@@ -309,8 +309,7 @@ public class BalanceTreeNode
 				
 				for(int idx=0; idx<leftList.Count; idx++)
 				{
-					result += leftNode.SolutionCountRecurse( (int)leftList[idx], curlevel );
-					result += rightNode.SolutionCountRecurse( (int)rightList[idx], curlevel );
+					result += (leftNode.SolutionCountRecurse( (int)leftList[idx], curlevel ) + 1) * (rightNode.SolutionCountRecurse( (int)rightList[idx], curlevel ) + 1) - 1;
 				}
 				
 				

@@ -74,6 +74,9 @@ public class TreeTests : GameTest
 		root.CalculateCapacity(3);
 		Assert.Equal(new object[] { 4, 6 }, root.nodeInfo.GetCapacity().ToArray());
 		Assert.Equal(3, root.SolutionCount());
+		BalanceTreeNode twoSplitArms = Parse("((1,1),(1,1))");
+		twoSplitArms.CalculateCapacity(2);
+		Assert.Equal(6, twoSplitArms.SolutionCount());
 		Assert.False(root.Solve(7));
 		root.CalculateAllBalance();
 		Assert.True(root.IsAllBalanced());
