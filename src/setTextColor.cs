@@ -31,9 +31,9 @@ public class setTextColor : MonoBehaviour {
 		{
 			myTime += Time.deltaTime;
 
-			// The Lerp factor is raw elapsed seconds, clamped at 1, so the blend completes after
-			// one second whatever changeTime is.
-			renderer.material.color = Color.Lerp(myColors[fromColorIdx], myColors[toColorIdx], myTime);
+			// The Lerp factor is the elapsed share of changeTime, so the blend completes as the
+			// next colour is taken.
+			renderer.material.color = Color.Lerp(myColors[fromColorIdx], myColors[toColorIdx], myTime / changeTime);
 
 			if (myTime >= changeTime)
 			{

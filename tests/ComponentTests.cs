@@ -12,6 +12,7 @@ public class ComponentTests : GameTest
 		StartGame();
 		Transform swing = GameObject.Find("SwingingBalance").transform;
 		Material title = GameObject.Find("Title").GetComponent<Renderer>().material;
+		GameObject.Find("Title").GetComponent<setTextColor>().changeTime = 0.5f;
 		List<float> angles = new List<float>();
 		HashSet<Color> colors = new HashSet<Color>();
 		for(int i = 0; i < 180; i++)
