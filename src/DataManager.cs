@@ -232,6 +232,7 @@ public class PlayerPrefDataManager
 		// The current version is always written, not the loaded one.
 		PlayerPrefs.SetString("gameVersion", ConstantsManager.gameVersion);
 		PlayerPrefs.SetInt("isMusicMuted", isMusicMuted);
+		PlayerPrefs.Save();
 	}
 	
 	private void NewGameVersion()

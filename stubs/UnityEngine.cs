@@ -378,11 +378,10 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) { return Values.ContainsKey(key) ? Values[key] : defaultValue; }
 		public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
 
-		public static void SetString(string key, string value)
-		{
-			Values[key] = value;
-			File.WriteAllLines(FilePath, Values.Select(p => p.Key + "=" + p.Value));
-		}
+		public static void SetString(string key, string value) { Values[key] = value; }
+
+		/// <summary>Writes the prefs to the file; the engine also does it on quit.</summary>
+		public static void Save() { File.WriteAllLines(FilePath, Values.Select(p => p.Key + "=" + p.Value)); }
 	}
 
 	public static class Input
@@ -486,7 +485,7 @@ namespace UnityEngine
 		}
 
 		public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused, true); }
-		public static void Quit() { Broadcast("OnApplicationQuit", null, false); }
+		public static void Quit() { Broadcast("OnApplicationQuit", null, false); PlayerPrefs.Save(); }
 
 		public static void Step()
 		{
