@@ -155,7 +155,7 @@ public class MainMenuManager : GenericManager<MainMenuManager>
 		        	{
 						try
 						{
-							Playtomic.Log.CustomMetric("A_UnMuteMusic", "Actions");
+							Playtomic.Log.CustomMetric("A_MuteMusic", "Actions");
 
 						}
 						catch (System.Exception ex)
@@ -169,7 +169,7 @@ public class MainMenuManager : GenericManager<MainMenuManager>
 		        	{
 						try
 						{
-							Playtomic.Log.CustomMetric("A_MuteMusic", "Actions");
+							Playtomic.Log.CustomMetric("A_UnMuteMusic", "Actions");
 						}
 						catch (System.Exception ex)
 						{
