@@ -36,8 +36,8 @@ public class StoreManager : MonoBehaviour {
 			LeafManager leafManager = (LeafManager)nodeTransform.GetComponent(typeof(LeafManager));
 			leafManager.SetNode(node);
 						
-			// Random index below Count shuffles items; the first item always goes to index 0.
-			itemList.Insert(random.Next(itemList.Count), nodeTransform);
+			// Random index up to Count shuffles items; the first item always goes to index 0.
+			itemList.Insert(random.Next(itemList.Count + 1), nodeTransform);
 			
 			// State is set directly instead of Store(), so the item is not inserted a second time.
 			leafManager.state = LeafManager.LeafNodeState.Stored;
@@ -51,7 +51,7 @@ public class StoreManager : MonoBehaviour {
 	public void Insert(Transform obj)
 	{
 		System.Random random = new System.Random();
-		InsertAt(random.Next(itemList.Count), obj);
+		InsertAt(random.Next(itemList.Count + 1), obj);
 	}
 	
 	public void InsertAt(int position, Transform obj)
