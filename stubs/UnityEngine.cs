@@ -380,7 +380,7 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value) { Values[key] = value; }
 
-		/// <summary>Writes the prefs to the file; the engine also does it on quit.</summary>
+		/// <summary>Writes the prefs to the file.</summary>
 		public static void Save() { File.WriteAllLines(FilePath, Values.Select(p => p.Key + "=" + p.Value)); }
 	}
 
@@ -485,7 +485,7 @@ namespace UnityEngine
 		}
 
 		public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused, true); }
-		public static void Quit() { Broadcast("OnApplicationQuit", null, false); PlayerPrefs.Save(); }
+		public static void Quit() { Broadcast("OnApplicationQuit", null, false); }
 
 		public static void Step()
 		{
